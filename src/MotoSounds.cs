@@ -1,5 +1,14 @@
 using UnityEngine;
 
+enum EngineState
+{
+	Idle,
+	Accelerate,
+	TopSpeed,
+	Decelerate,
+	Revving
+}
+
 [System.Serializable]
 [RequireComponent (typeof (AudioSource))]
 public class MotoSounds : MonoBehaviour

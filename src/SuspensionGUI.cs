@@ -1,6 +1,14 @@
 using UnityEngine;
 using System;
 
+public enum Placement
+{
+	TopLeft,
+	TopRight,
+	BottomLeft,
+	BottomRight
+}
+
 [Serializable]
 public class SuspensionGUI : MonoBehaviour {
 	public Placement position;

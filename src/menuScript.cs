@@ -1,5 +1,11 @@
 using UnityEngine;
 
+enum MenuState
+{
+	Main,
+	Play
+}
+
 [System.Serializable]
 public class menuScript : MonoBehaviour
 {
@@ -171,7 +177,7 @@ public class menuScript : MonoBehaviour
 		if (GUI.Button(newRect, GhostTexture)){
 			ClearButtons();
 			GhostTexture = GhostTextureDown;
-			PlayerPrefs.SetInt("RaceMode", (int)RaceMode.FreeRace);
+			PlayerPrefs.SetInt("RaceMode", (int)RaceMode.TimeTrial);
 			Application.LoadLevel("LevelSelect");
 		}
 		newRect.y +=  (buttonBox.height + 20);
