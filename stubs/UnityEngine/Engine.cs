@@ -25,6 +25,7 @@ namespace UnityEngine
 		public static bool Quitted { get { return quit; } }
 		public static IEnumerable<GameObject> Objects { get { return objects.Where(o => o); } }
 		public static int SceneCount { get { return scenes.Count; } }
+		public static IEnumerable<KeyValuePair<string, object>> Prefs { get { return PlayerPrefs.Values; } }
 
 		// Ends every scene object and all input, and starts a new run with the prefs of dataPath.
 		public static void Reset(string dataPath)

@@ -71,6 +71,7 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => c && type.IsInstanceOfType(c)); }
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
+		public T[] GetComponents<T>() where T : Component { return components.OfType<T>().Where(c => c).ToArray(); }
 		public Component GetComponentInChildren(Type type) { return GetComponentsInChildren(type).FirstOrDefault(); }
 		public T GetComponentInChildren<T>() where T : Component { return (T)GetComponentInChildren(typeof(T)); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren(typeof(T)).Cast<T>().ToArray(); }
@@ -176,6 +177,7 @@ namespace UnityEngine
 
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
+		public Transform Find(string childName) { return children.FirstOrDefault(c => c.name == childName); }
 
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
@@ -209,7 +211,8 @@ namespace UnityEngine
 			return m;
 		}
 
-		// Calls a message by name, public or not; false when this script has no such method.
+		// Calls a message by name, public or not; false when this script has no such method. As in
+		// Unity, an exception is logged and the loop goes on.
 		internal bool Call(string name, params object[] args)
 		{
 			MethodInfo m = Find(GetType(), name);
@@ -221,7 +224,7 @@ namespace UnityEngine
 			}
 			catch (TargetInvocationException e)
 			{
-				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+				Engine.Print("Exception in " + GetType().Name + "." + name + ": " + e.InnerException);
 			}
 			return true;
 		}
