@@ -98,7 +98,7 @@ public static class Scenes
 		c.buttonHeight = 100;
 		c.backLeft = Suspension(c, Placement.BottomLeft, "FWC", 1.68f, 9350, 560);
 		c.backRight = Suspension(c, Placement.BottomRight, "RWC", 1.445f, 9950, 660);
-		SensitivityGUI s = Add<SensitivityGUI>(Obj("SensitivityGUI", 0, 0, 0, c.transform));
+		SensitivityGUI s = c.sensitivity = Add<SensitivityGUI>(Obj("SensitivityGUI", 0, 0, 0, c.transform));
 		s.width = 300;
 		s.height = 100;
 		s.sensitivityDefault = 20;

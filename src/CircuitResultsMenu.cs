@@ -166,6 +166,9 @@ public class CircuitResultsMenu : MonoBehaviour {
 		{
 			GUI.DrawTexture(new Rect(190,150,200,200), trophyImage);
 		}
+
+		//the player's place, and a new record if there is one
+		GUI.Label(new Rect(190, 360, 420, 30), placementString);
 		
 		//if a new circuit has been unlocked by this round, display it
 		if(unlockedNext)

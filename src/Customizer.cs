@@ -5,6 +5,7 @@ using System;
 public class Customizer : MonoBehaviour {
 	public SuspensionGUI backLeft;
 	public SuspensionGUI backRight;
+	public SensitivityGUI sensitivity;
 	public GUISkin customSkin;
 	public int buttonWidth;
     public int buttonHeight;
@@ -55,10 +56,11 @@ public class Customizer : MonoBehaviour {
 		{
 			ExitAndSaveTexture = ExitAndSaveTextureDown;
 
-			// Only the two back wheels are configured in this scene; both must be saved before the
-			// scene changes.
+			// The two back wheels and the steering sensitivity must be saved before the scene
+			// changes.
 			backLeft.SaveToPlayerPrefs();
 			backRight.SaveToPlayerPrefs();
+			sensitivity.SaveToPlayerPrefs();
 			
 			Application.LoadLevel("menuScene");
 		}

@@ -54,6 +54,9 @@ public class Player_TRUCK_Script_01 : MonoBehaviour
 		
 		//See if we've stored a sensitivity, if so initalize to this
 		steeringSensitivity = PlayerPrefs.GetFloat("SteeringSensitivity", steeringSensitivity);
+		
+		//take the control mode chosen in the truck menu (1 joysticks, 0 buttons)
+		SetJoystickMode(PlayerPrefs.GetInt("JoystickMode", joystickMode ? 1 : 0) == 1);
 	}
 	
 	virtual public void Update ()

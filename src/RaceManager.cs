@@ -337,7 +337,7 @@ public class RaceManager : MonoBehaviour
                 , LevelSelectTexture))
         {
             LevelSelectTexture = LevelSelectTextureDown;
-            Application.LoadLevel("levelSelect");
+            Application.LoadLevel("LevelSelect");
         }
         
         return tempRect;

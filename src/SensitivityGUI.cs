@@ -50,11 +50,11 @@ public class SensitivityGUI : MonoBehaviour {
     }
 
 	public virtual void LoadFromPlayerPrefs() {
-		
+		sensitivity = PlayerPrefs.GetFloat("SteeringSensitivity", sensitivityDefault);
 	}
 	
 	public virtual void SaveToPlayerPrefs() {
-		
+		PlayerPrefs.SetFloat("SteeringSensitivity", sensitivity);
 	}
 
 	public virtual void RestoreToDefaults() {
