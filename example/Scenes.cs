@@ -181,8 +181,8 @@ public static class Scenes
 		w[3].next = new[] { w[4] };
 		w[4].next = new[] { w[5] };
 		w[5].next = new[] { w[0] };
-		foreach (Waypoint p in w)
-			p.maximumSpeed = 30;
+		for (int i = 0; i < w.Length; i++)
+			w[i].maximumSpeed = 20 + 2 * i;
 		manager.waypoints = waypoints;
 
 		manager.aiTrucks = new AIcar_Script[3];
@@ -251,7 +251,7 @@ public static class Scenes
 		GameObject flash = Engine.Prefab(Obj("FLASH"));
 		FLASH pulse = Add<FLASH>(flash);
 		pulse.maxSize = 2;
-		pulse.speed = 60;
+		pulse.speed = 30;
 		CameraFlashes flashes = Add<CameraFlashes>(crowd);
 		flashes.flashPrefab = pulse;
 
