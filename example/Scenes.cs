@@ -111,7 +111,7 @@ public static class Scenes
 		SuspensionGUI s = Add<SuspensionGUI>(Obj("SuspensionGUI " + place, 0, 0, 0, c.transform));
 		s.position = place;
 		s.width = 250;
-		s.height = 420;
+		s.height = 520;
 		s.wheel = Add<WheelCollider>(Obj(wheel));
 		s.distanceDefault = distance;
 		s.distanceMin = 1;
