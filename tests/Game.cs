@@ -24,7 +24,7 @@ public abstract class Game : IDisposable
 	{
 		Engine.SetScreen(800, 700);
 		Directory.Delete(data, true);
-		Assert.Empty(Engine.log.Where(l => l.StartsWith("Exception")));
+		Assert.DoesNotContain(Engine.log, l => l.StartsWith("Exception"));
 	}
 
 	// Starts a run at the scene; a race mode, when given, is the one the menus would have set.
