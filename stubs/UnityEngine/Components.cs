@@ -9,8 +9,8 @@ namespace UnityEngine
 	public enum RigidbodyConstraints
 	{
 		None = 0,
-		FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-		FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64
+		FreezePositionX = 2,
+		FreezeRotationY = 32, FreezeRotationZ = 64
 	}
 
 	// Nothing moves a body but the code and the host: velocities are kept, never integrated.
@@ -50,7 +50,7 @@ namespace UnityEngine
 
 	public struct JointSpring
 	{
-		public float spring, damper, targetPosition;
+		public float spring, damper;
 	}
 
 	// Takes no part in triggers and collisions; the host sets rpm and isGrounded.
@@ -69,7 +69,6 @@ namespace UnityEngine
 	public class Collision
 	{
 		public Rigidbody rigidbody;
-		public Collider collider;
 		public ContactPoint[] contacts;
 	}
 
@@ -88,7 +87,7 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public bool loop;
-		public float pitch = 1f, volume = 1f;
+		public float pitch = 1f;
 		bool playing;
 		float playTime;
 

@@ -24,7 +24,6 @@ namespace UnityEngine
 		public static List<GUIRecord> LastGUI { get; private set; } = new List<GUIRecord>();
 		public static bool Quitted { get { return quit; } }
 		public static IEnumerable<GameObject> Objects { get { return objects.Where(o => o); } }
-		public static int SceneCount { get { return scenes.Count; } }
 		public static IEnumerable<KeyValuePair<string, object>> Prefs { get { return PlayerPrefs.Values; } }
 
 		// Ends every scene object and all input, and starts a new run with the prefs of dataPath.
@@ -49,7 +48,6 @@ namespace UnityEngine
 		}
 
 		public static void RegisterScene(string name, Action build) { scenes.Add(new KeyValuePair<string, Action>(name, build)); }
-		public static string SceneName(int index) { return scenes[index].Key; }
 		public static int IndexOf(string name) { return scenes.FindIndex(s => s.Key == name); }
 
 		public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
@@ -239,7 +237,6 @@ namespace UnityEngine
 			return new Collision
 			{
 				rigidbody = otherBody,
-				collider = other,
 				contacts = new[] { new ContactPoint { point = (p + q) * 0.5f, normal = (q - p).normalized } }
 			};
 		}

@@ -175,16 +175,14 @@ namespace UnityEngine
 			}
 		}
 
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 		public Transform Find(string childName) { return children.FirstOrDefault(c => c.name == childName); }
 
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 
-		public void Rotate(Vector3 eulers) { localRot = localRot * Quaternion.Euler(eulers); }
+		public void Rotate(Vector3 eulers) { localRot = localRot * Quaternion.Euler(eulers.x, eulers.y, eulers.z); }
 		public void LookAt(Vector3 worldPosition) { rotation = Quaternion.LookRotation(worldPosition - position, Vector3.up); }
 		public void LookAt(Transform target) { LookAt(target.position); }
 		public Vector3 TransformPoint(float x, float y, float z) { return localToWorldMatrix.MultiplyPoint3x4(new Vector3(x, y, z)); }
