@@ -60,6 +60,8 @@ public static class Scenes
 		return w;
 	}
 
+	static float[] Gears() { return new float[] { 4.2f, 2.5f, 1.7f, 1.2f, 0.9f }; }
+
 	static GUITexture Button(string name, float y = 0)
 	{
 		GUITexture t = Add<GUITexture>(Obj(name));
@@ -144,7 +146,7 @@ public static class Scenes
 		moto.buttonRightTexture = Button("ButtonRight");
 		moto.buttonGasTexture = Button("ButtonGas");
 		moto.buttonBrakeTexture = Button("ButtonBrake");
-		moto.GearRatio = new float[] { 4.2f, 2.5f, 1.7f, 1.2f, 0.9f };
+		moto.GearRatio = Gears();
 		moto.CurrentGear = 0;
 		Add<maxspeed>(bike).maxVelocity = 40;
 		Add<MotoSounds>(bike);
@@ -196,7 +198,7 @@ public static class Scenes
 			AIcar_Script script = Add<AIcar_Script>(ai);
 			script.FrontLeftWheel = Wheel("FrontLeftWheel", ai.transform, 1);
 			script.FrontRightWheel = Wheel("FrontRightWheel", ai.transform, -1);
-			script.GearRatio = new float[] { 4.2f, 2.5f, 1.7f, 1.2f, 0.9f };
+			script.GearRatio = Gears();
 			script.next = w[0];
 			Add<maxspeed>(ai).maxVelocity = 30;
 			Add<RaceParticipant>(ai);
@@ -292,7 +294,7 @@ public static class Scenes
 		script.FrontRightWheel = Wheel("FrontRightWheel", truck.transform, 1);
 		script.RearLeftWheel = Wheel("RearLeftWheel", truck.transform, -1);
 		script.RearRightWheel = Wheel("RearRightWheel", truck.transform, -1);
-		script.GearRatio = new float[] { 4.2f, 2.5f, 1.7f, 1.2f, 0.9f };
+		script.GearRatio = Gears();
 		script.CurrentGear = 0;
 		script.throttleJoystick = Add<Joystick>(Button("ThrottleJoystick", 150).gameObject);
 		script.throttleJoystick.GetComponent<GUITexture>().pixelInset = new Rect(650, 150, 100, 100);

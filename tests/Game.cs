@@ -36,6 +36,20 @@ public abstract class Game : IDisposable
 		Run("frames 1");
 	}
 
+	// A run started at the scene and led on by the lines ends at the expected scene.
+	protected void Leads(string start, string expected, params string[] lines)
+	{
+		Start(start);
+		Run(lines);
+		Assert.Equal(expected, Scene);
+	}
+
+	protected void ButtonAndEscapeLead(string start, string button, string expected)
+	{
+		Leads(start, expected, "click " + button);
+		Leads(start, expected, "key escape", "frames 1");
+	}
+
 	protected static void Run(params string[] lines)
 	{
 		foreach (string line in lines)

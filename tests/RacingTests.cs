@@ -45,9 +45,7 @@ public class RacingTests : Game
 		Run("click LevelSelectTextureUp");
 		Assert.Equal("LevelSelect", Scene);
 
-		Start("Level1", 2);
-		Run("key escape", "frames 1");
-		Assert.Equal("LevelSelect", Scene);
+		Leads("Level1", "LevelSelect", "key escape", "frames 1");
 	}
 
 	[Fact]

@@ -83,18 +83,12 @@ public class RuleTests : Game
 		Start("testTrack");
 		PlayerMoto moto = Get<PlayerMoto>("a_player_Bike/Bike");
 		WheelCollider front = Get<WheelCollider>("a_player_Bike/Bike/FWC"), rear = Get<WheelCollider>("a_player_Bike/Bike/RWC");
-		rear.rpm = front.rpm = 1000;
-		Run("frames 1");
-		Assert.Equal(1, moto.CurrentGear);
-		rear.rpm = front.rpm = 1300;
-		Run("frames 1");
-		Assert.Equal(2, moto.CurrentGear);
-		// Under the minimum with no ratio lifting the front wheel over it: the gear is kept.
-		rear.rpm = front.rpm = 100;
-		Run("frames 1");
-		Assert.Equal(2, moto.CurrentGear);
-		rear.rpm = front.rpm = 300;
-		Run("frames 1");
-		Assert.Equal(0, moto.CurrentGear);
+		foreach (var (rpm, gear) in new[] { (1000f, 1), (1300f, 2), (100f, 2), (300f, 0) })
+		{
+			// At 100 no ratio lifts the front wheel over the minimum: the gear is kept.
+			rear.rpm = front.rpm = rpm;
+			Run("frames 1");
+			Assert.Equal(gear, moto.CurrentGear);
+		}
 	}
 }

@@ -48,13 +48,9 @@ public class ScreenTests : Game
 		Run("click PlayTextureUp");
 		Assert.True(Drawn("RaceTextureUp"));
 
-		Start("menuScene");
+		Leads("menuScene", "Customization", "click GarageTextureUp");
 		Assert.Equal(600f, PlayerPrefs.GetFloat("FWCDamper"));
-		Run("click GarageTextureUp");
-		Assert.Equal("Customization", Scene);
-		Start("menuScene");
-		Run("click CreditsTextureUp");
-		Assert.Equal("Credits", Scene);
+		Leads("menuScene", "Credits", "click CreditsTextureUp");
 		Start("menuScene");
 		Run("click ExitTextureUp");
 		Assert.True(Engine.Quitted);
@@ -87,12 +83,8 @@ public class ScreenTests : Game
 			Assert.Equal(mode, PlayerPrefs.GetInt("RaceMode"));
 			Assert.Equal(7, Application.loadedLevel);
 		}
-		Start("TruckMenu");
-		Run("click Customize Truck");
-		Assert.Equal("Customization", Scene);
-		Start("TruckMenu");
-		Run("click Credits");
-		Assert.Equal("Credits", Scene);
+		Leads("TruckMenu", "Customization", "click Customize Truck");
+		Leads("TruckMenu", "Credits", "click Credits");
 
 		Start("TruckMenu");
 		Assert.True(Drawn("Current Control Mode: Analog Joysticks"));
@@ -117,12 +109,7 @@ public class ScreenTests : Game
 		Run("click Level12Texture");
 		Assert.Equal("Level12", Scene);
 
-		Start("LevelSelect", 2);
-		Run("click MenuTextureUp");
-		Assert.Equal("menuScene", Scene);
-		Start("LevelSelect", 2);
-		Run("key escape", "frames 1");
-		Assert.Equal("menuScene", Scene);
+		ButtonAndEscapeLead("LevelSelect", "MenuTextureUp", "menuScene");
 	}
 
 	[Fact]
@@ -142,12 +129,7 @@ public class ScreenTests : Game
 		Assert.Equal(1, CircuitManager.CircuitNumber());
 		Assert.Equal("Level4", Scene);
 
-		Start("CircuitSelection");
-		Run("click MenuTextureUp");
-		Assert.Equal("menuScene", Scene);
-		Start("CircuitSelection");
-		Run("key escape", "frames 1");
-		Assert.Equal("menuScene", Scene);
+		ButtonAndEscapeLead("CircuitSelection", "MenuTextureUp", "menuScene");
 	}
 
 	// The circuit of three tracks played with the player at the given place in each.
@@ -190,22 +172,13 @@ public class ScreenTests : Game
 		Start("CircuitResults");
 		Assert.True(Drawn("THIRD PLACE!"));
 		Assert.Equal(1, PlayerPrefs.GetInt("UnlockedCircuits"));
-		Run("click MainMenuTextureUp");
-		Assert.Equal("menuScene", Scene);
-		Start("CircuitResults");
-		Run("key escape", "frames 1");
-		Assert.Equal("menuScene", Scene);
+		ButtonAndEscapeLead("CircuitResults", "MainMenuTextureUp", "menuScene");
 	}
 
 	[Fact]
 	public void CreditsGoBackToTheMenu()
 	{
-		Start("Credits");
-		Run("click MenuTextureUp");
-		Assert.Equal("menuScene", Scene);
-		Start("Credits");
-		Run("key escape", "frames 1");
-		Assert.Equal("menuScene", Scene);
+		ButtonAndEscapeLead("Credits", "MenuTextureUp", "menuScene");
 	}
 
 	[Fact]
@@ -261,12 +234,7 @@ public class ScreenTests : Game
 		Assert.Equal(0f, Bike.position.x);
 		Run("move a_player_Bike/Bike 30 0 50", "frames 1");
 		Assert.False(Control("ToggleTextureUp").enabled);
-
-		Run("click BackTextureUp");
-		Assert.Equal("Customization", Scene);
-		Start("testTrack");
-		Run("key escape", "frames 1");
-		Assert.Equal("Customization", Scene);
+		ButtonAndEscapeLead("testTrack", "BackTextureUp", "Customization");
 	}
 
 	[Fact]
