@@ -168,7 +168,7 @@ public class CircuitResultsMenu : MonoBehaviour {
 		}
 
 		//the player's place, and a new record if there is one
-		GUI.Label(new Rect(190, 360, 420, 30), placementString);
+		GUI.Label(new Rect(190,360,420,30), placementString);
 		
 		//if a new circuit has been unlocked by this round, display it
 		if(unlockedNext)

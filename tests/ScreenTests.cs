@@ -10,8 +10,12 @@ public class ScreenTests : Game
 	public void IntroShowsTheImagesInTurnAKeySkipsAndThenTheMenuLoads()
 	{
 		Start(null);
-		Assert.True(Drawn("images0"));
-		Run("wait 0.5", "key space", "frames 1", "release space", "wait 1.1");
+		Run("wait 0.5");
+		float shown = Control("images0").alpha;
+		Assert.InRange(shown, 0.3f, 1f);
+		Run("key space", "frames 1", "release space", "wait 0.5");
+		Assert.True(Control("images0").alpha < shown);
+		Run("wait 0.6");
 		Assert.True(Drawn("images1"));
 		Run("wait 3");
 		Assert.True(Drawn("images2"));

@@ -11,12 +11,13 @@ namespace UnityEngine
 {
 	public enum ScaleMode { StretchToFill }
 
-	// One control of an OnGUI pass: its kind, text or texture name, and rect on screen.
+	// One control of an OnGUI pass: its kind, text or texture name, rect on screen and GUI.color's alpha.
 	public class GUIRecord
 	{
 		public string kind, text;
 		public Rect rect;
 		public bool enabled;
+		public float alpha;
 		public override string ToString() { return kind + " \"" + text + "\" " + rect + (enabled ? "" : " disabled"); }
 	}
 
@@ -44,7 +45,7 @@ namespace UnityEngine
 		{
 			Vector3 a = matrix.MultiplyPoint3x4(new Vector3(r.x, r.y, 0)), b = matrix.MultiplyPoint3x4(new Vector3(r.xMax, r.yMax, 0));
 			Rect screen = new Rect(a.x, a.y, b.x - a.x, b.y - a.y);
-			pass.Add(new GUIRecord { kind = kind, text = text ?? "", rect = screen, enabled = enabled });
+			pass.Add(new GUIRecord { kind = kind, text = text ?? "", rect = screen, enabled = enabled, alpha = color.a });
 			return screen;
 		}
 
