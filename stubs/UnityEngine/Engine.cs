@@ -106,13 +106,6 @@ namespace UnityEngine
 
 		static MonoBehaviour[] Behaviours() { return Objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToArray(); }
 
-		static void Send(GameObject go, string message, object arg)
-		{
-			foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().ToArray())
-				if (b)
-					b.Call(message, arg);
-		}
-
 		// Runs a message on each started, enabled behaviour in the scene.
 		static void Pass(string message)
 		{
@@ -165,7 +158,7 @@ namespace UnityEngine
 			Pass("Update");
 			Pass("LateUpdate");
 			foreach (Camera cam in Objects.Select(o => o.camera).Where(c => c && c.enabled).ToArray())
-				Send(cam.gameObject, "OnPreCull", null);
+				cam.gameObject.Send("OnPreCull", null);
 
 			GUI.pass = new List<GUIRecord>();
 			foreach (MonoBehaviour b in Behaviours())
@@ -213,13 +206,13 @@ namespace UnityEngine
 						continue;
 					if (a.isTrigger || b.isTrigger)
 					{
-						Send(a.gameObject, "OnTriggerEnter", b);
-						Send(b.gameObject, "OnTriggerEnter", a);
+						a.gameObject.Send("OnTriggerEnter", b);
+						b.gameObject.Send("OnTriggerEnter", a);
 					}
 					else
 					{
-						Send(a.gameObject, "OnCollisionEnter", Hit(a, b, rb));
-						Send(b.gameObject, "OnCollisionEnter", Hit(b, a, ra));
+						a.gameObject.Send("OnCollisionEnter", Hit(a, b, rb));
+						b.gameObject.Send("OnCollisionEnter", Hit(b, a, ra));
 					}
 				}
 			touching = now;

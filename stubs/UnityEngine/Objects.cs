@@ -85,13 +85,18 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 
-		// Calls the named method, public or not, on every MonoBehaviour of this object.
-		public void SendMessage(string methodName)
+		// Calls the named method, public or not, on every MonoBehaviour of this object; false when none has it.
+		internal bool Send(string methodName, object arg)
 		{
 			bool received = false;
 			foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().ToArray())
-				received |= b && b.Call(methodName);
-			if (!received)
+				received |= b && b.Call(methodName, arg);
+			return received;
+		}
+
+		public void SendMessage(string methodName)
+		{
+			if (!Send(methodName, null))
 				Debug.LogError("SendMessage " + methodName + " has no receiver on " + name + "!");
 		}
 
