@@ -79,9 +79,19 @@ public static class Host
 			case "axis": Engine.Axis(w[1], float.Parse(w[2], inv)); break;
 			case "touch": Engine.Touch(float.Parse(w[1], inv), float.Parse(w[2], inv)); break;
 			case "untouch": Engine.Untouch(); break;
-			case "move": Find(w[1]).transform.position = new Vector3(float.Parse(w[2], inv), float.Parse(w[3], inv), float.Parse(w[4], inv)); break;
-			case "set": Member(w[1], w[2], w[3], string.Join(" ", w.Skip(4))); break;
-			case "get": Console.WriteLine(Format(Member(w[1], w[2], w[3], null))); break;
+			case "move":
+			case "set":
+			case "get":
+				int n = Named(w);
+				string path = string.Join(" ", w, 1, n - 1);
+				if (w[0] == "move")
+					Find(path).transform.position = new Vector3(float.Parse(w[n], inv), float.Parse(w[n + 1], inv), float.Parse(w[n + 2], inv));
+				else if (w[0] == "set")
+					Member(path, w[n], w[n + 1], string.Join(" ", w.Skip(n + 2)));
+				else
+					Console.WriteLine(Format(Member(path, w[n], w[n + 1], null)));
+				break;
+			case "screen": Engine.SetScreen(int.Parse(w[1], inv), int.Parse(w[2], inv)); break;
 			case "gui":
 				foreach (GUIRecord r in Engine.LastGUI)
 					Console.WriteLine("  " + r.ToString().Replace("\n", "\\n"));
@@ -109,18 +119,39 @@ public static class Host
 	// A name, or a path from a root such as a_player_Bike/Bike.
 	public static GameObject Find(string path)
 	{
-		GameObject go = Engine.Objects.FirstOrDefault(o => Path(o) == path) ?? GameObject.Find(path);
+		GameObject go = Lookup(path);
 		if (!go)
 			throw new ArgumentException("no object " + path);
 		return go;
 	}
 
-	// Reads a field or property of a component, public or not; with a value, writes it first.
+	static GameObject Lookup(string path) { return Engine.Objects.FirstOrDefault(o => Path(o) == path) ?? GameObject.Find(path); }
+
+	// OBJECT is the longest run of words after the command that names an object, such as Main Camera;
+	// returns the index of the word after it.
+	static int Named(string[] w)
+	{
+		for (int n = w.Length; n > 1; n--)
+			if (Lookup(string.Join(" ", w, 1, n - 1)))
+				return n;
+		throw new ArgumentException("no object " + string.Join(" ", w.Skip(1)));
+	}
+
+	// Reads a field or property of a component, public or not, each dot a step into the value before
+	// (material.color); with a value, writes the last step first.
 	public static object Member(string path, string component, string member, string value)
 	{
-		Component c = Find(path).GetComponents<Component>().FirstOrDefault(k => k.GetType().Name == component)
+		object o = Find(path).GetComponents<Component>().FirstOrDefault(k => k.GetType().Name == component)
 			?? throw new ArgumentException("no component " + component + " on " + path);
-		for (Type t = c.GetType(); t != null; t = t.BaseType)
+		string[] steps = member.Split('.');
+		for (int i = 0; i < steps.Length; i++)
+			o = Step(o, steps[i], i == steps.Length - 1 ? value : null);
+		return o;
+	}
+
+	static object Step(object o, string member, string value)
+	{
+		for (Type t = o.GetType(); t != null; t = t.BaseType)
 		{
 			const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly;
 			FieldInfo f = t.GetField(member, all);
@@ -131,19 +162,21 @@ public static class Host
 			if (value != null)
 			{
 				object v = Parse(type, value);
-				if (f != null) f.SetValue(c, v); else p.SetValue(c, v);
+				if (f != null) f.SetValue(o, v); else p.SetValue(o, v);
 			}
-			return f != null ? f.GetValue(c) : p.GetValue(c);
+			return f != null ? f.GetValue(o) : p.GetValue(o);
 		}
-		throw new ArgumentException("no member " + member + " on " + component);
+		throw new ArgumentException("no member " + member + " on " + o.GetType().Name);
 	}
 
+	// A Vector3 is given as x,y,z and a rotation as Euler angles x,y,z.
 	static object Parse(Type type, string value)
 	{
-		if (type == typeof(Vector3))
+		if (type == typeof(Vector3) || type == typeof(Quaternion))
 		{
 			float[] v = value.Split(new[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(s => float.Parse(s, inv)).ToArray();
-			return new Vector3(v[0], v[1], v[2]);
+			Vector3 e = new Vector3(v[0], v[1], v[2]);
+			return type == typeof(Vector3) ? (object)e : Quaternion.Euler(e.x, e.y, e.z);
 		}
 		if (type.IsEnum)
 			return Enum.Parse(type, value);

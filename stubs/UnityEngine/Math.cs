@@ -252,6 +252,15 @@ namespace UnityEngine
 		public float this[int index] { get { return M[index]; } set { M[index] = value; } }
 		public float this[int row, int column] { get { return M[row + 4 * column]; } set { M[row + 4 * column] = value; } }
 
+		// Its four rows, as Unity prints them.
+		public override string ToString()
+		{
+			string s = "";
+			for (int row = 0; row < 4; row++)
+				s += string.Format("{0:F5}\t{1:F5}\t{2:F5}\t{3:F5}\n", this[row, 0], this[row, 1], this[row, 2], this[row, 3]);
+			return s;
+		}
+
 		public static Matrix4x4 identity
 		{
 			get { Matrix4x4 r = new Matrix4x4(); r[0] = r[5] = r[10] = r[15] = 1f; return r; }
