@@ -42,6 +42,16 @@ public class EffectTests : Game
 	}
 
 	[Fact]
+	public void ChaseCameraRisesOverTheRockBehindTheBike()
+	{
+		Start("Level1", 0);
+		Run("move a_player_Bike/Bike 0 0 53", "wait 3");
+		float clear = Host.Find("Main Camera").transform.position.y;
+		Run("move a_player_Bike/Bike 30 0 53", "wait 3");
+		Assert.True(Host.Find("Main Camera").transform.position.y > clear + 10);
+	}
+
+	[Fact]
 	public void ObliqueNearPlaneClipsAtTheWater()
 	{
 		Start("Level1", 0);

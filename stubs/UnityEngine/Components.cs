@@ -1,5 +1,6 @@
 // Stands in for the Unity engine's built-in components and assets; it is not the engine. It holds
-// values and does the math; it renders nothing, plays no sound and applies no physics forces.
+// values and does the math; it renders nothing, plays no sound and applies no physics forces. A
+// raycast tests the collider boxes that triggers and collisions use.
 using System;
 using System.Linq;
 
@@ -74,7 +75,40 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) { return false; }
+		// True when the ray enters, within distance, the box of a solid collider (not a trigger, not a
+		// WheelCollider) whose object's layer is in the mask; a box that holds the ray's start is not
+		// hit, as in Unity.
+		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask)
+		{
+			Vector3 d = direction.normalized;
+			return Engine.Objects.Where(o => (layerMask & 1 << o.layer) != 0).SelectMany(o => o.GetComponents<Collider>())
+				.Any(c => c && !c.isTrigger && !(c is WheelCollider) && Enters(origin - c.transform.position, d, c.size * 0.5f, distance));
+		}
+
+		// The ray, from o relative to the box's centre, enters the box of half size h where it has
+		// come into all three slabs, if that is before it leaves one of them.
+		static bool Enters(Vector3 o, Vector3 d, Vector3 h, float distance)
+		{
+			float near = float.NegativeInfinity, far = float.PositiveInfinity;
+			Slab(o.x, d.x, h.x, ref near, ref far);
+			Slab(o.y, d.y, h.y, ref near, ref far);
+			Slab(o.z, d.z, h.z, ref near, ref far);
+			return near >= 0 && near <= distance && near <= far;
+		}
+
+		static void Slab(float o, float d, float h, ref float near, ref float far)
+		{
+			if (d == 0)
+			{
+				// Parallel to the slab: always in it, or never.
+				if (Math.Abs(o) >= h)
+					far = float.NegativeInfinity;
+				return;
+			}
+			float t1 = (-h - o) / d, t2 = (h - o) / d;
+			near = Math.Max(near, Math.Min(t1, t2));
+			far = Math.Min(far, Math.Max(t1, t2));
+		}
 	}
 
 	public class AudioClip : Object
