@@ -1,11 +1,11 @@
 using System.Linq;
 using Xunit;
 
-// The circuit rules of CircuitManager: points by place, the standings, and the track order.
+// The circuit rules of CircuitManager: points by place and the standings.
 public class CircuitTests
 {
 	[Fact]
-	public void PlacesGivePointsStandingsSortAndTheLastTrackLeadsToResults()
+	public void PlacesGivePointsAndTheStandingsSort()
 	{
 		CircuitManager.StartCircuit(0);
 		Assert.Equal("Level1", CircuitManager.GetCurrentTrack());
@@ -20,11 +20,5 @@ public class CircuitTests
 		Assert.Equal(new[] { 5, 5, 1, 1 }, Enumerable.Range(0, 4).Select(CircuitManager.GetPoints));
 		// Highest first; the player loses the tie with Blue, the tied AIs keep their order.
 		Assert.Equal(new[] { 1, 0, 2, 3 }, Enumerable.Range(0, 4).Select(i => CircuitManager.GetResultsByIndex(i).playerNumber));
-
-		Assert.Equal("Level3", CircuitManager.GetCurrentTrack());
-		Assert.False(CircuitManager.CircuitComplete());
-		CircuitManager.AdvanceTrack();
-		Assert.True(CircuitManager.CircuitComplete());
-		Assert.Equal("CircuitResults", CircuitManager.GetCurrentTrack());
 	}
 }

@@ -42,6 +42,12 @@ public class RacingTests : Game
 		Assert.Equal(player.raceTime, PlayerPrefs.GetFloat("BestTimeLevel1"));
 		Assert.Equal(1, PlayerPrefs.GetInt("BestRankLevel1"));
 		Assert.True(Drawn("firstPlaceTexture") && Drawn("newRecordTexture") && Drawn("RaceAgainTextureUp"));
+		// A slower finish in a lower place keeps the best time and place.
+		float best = player.raceTime;
+		Run("click RaceAgainTextureUp", "wait 5.2", "move AI1 0 0 400", "move AI2 0 0 400", "move AI3 0 0 400", "wait 1");
+		Ride(100, 200, 300);
+		Assert.Equal(best, PlayerPrefs.GetFloat("BestTimeLevel1"));
+		Assert.Equal(1, PlayerPrefs.GetInt("BestRankLevel1"));
 		Run("click LevelSelectTextureUp");
 		Assert.Equal("LevelSelect", Scene);
 
@@ -131,6 +137,7 @@ public class RacingTests : Game
 		bike.angularVelocity = Vector3.one;
 		Run("click Reset Bike");
 		Assert.Equal(new Vector3(0, 0, 100), bike.position);
+		Assert.Equal(Vector3.zero, bike.rotation.eulerAngles);
 		Assert.Equal(Vector3.zero, bike.angularVelocity);
 	}
 }

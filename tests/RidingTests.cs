@@ -40,7 +40,7 @@ public class RidingTests : Game
 		Start("Level1", 2);
 		RiderCrashScript crash = Get<RiderCrashScript>("a_player_Bike/Bike/Rider");
 		Transform rider = crash.transform;
-		Run("move a_player_Bike/Bike 10 0 -10", "frames 1", "move a_player_Bike/Bike 0 0 100", "frames 1");
+		Run("move a_player_Bike/Bike -15 0 0", "frames 1", "move a_player_Bike/Bike 0 0 100", "frames 1");
 		Assert.False(crash.IsCrashed());
 
 		Run("move a_player_Bike/Bike 30 0 50", "frames 1");
@@ -86,6 +86,8 @@ public class RidingTests : Game
 		Assert.Equal(0f, bike.angularVelocity.x);
 		Run("set a_player_Bike/Bike/FWC WheelCollider isGrounded false", "set a_player_Bike/Bike/RWC WheelCollider isGrounded false", "frames 1");
 		Near(-0.5f, bike.angularVelocity.x);
+		Run("axis Horizontal -1", "frames 1");
+		Near(-2f, bike.angularVelocity.x);
 	}
 
 	[Fact]

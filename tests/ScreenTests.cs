@@ -80,7 +80,7 @@ public class ScreenTests : Game
 	[Fact]
 	public void TruckMenuStartsEachModeAndFlipsTheControlMode()
 	{
-		foreach (var (button, mode) in new[] { ("Free Ride", 0), ("Time Trial", 1), ("Race", 2) })
+		foreach (var (button, mode) in new[] { ("Race", 2), ("Time Trial", 1), ("Free Ride", 0) })
 		{
 			Start("TruckMenu");
 			Run("click " + button);
