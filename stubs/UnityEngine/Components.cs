@@ -81,8 +81,8 @@ namespace UnityEngine
 		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask)
 		{
 			Vector3 d = direction.normalized;
-			return Engine.Objects.Where(o => (layerMask & 1 << o.layer) != 0).SelectMany(o => o.GetComponents<Collider>())
-				.Any(c => c && !c.isTrigger && !(c is WheelCollider) && Enters(origin - c.transform.position, d, c.size * 0.5f, distance));
+			return Engine.Boxes().Any(c => !c.isTrigger && (layerMask & 1 << c.gameObject.layer) != 0
+				&& Enters(origin - c.transform.position, d, c.size * 0.5f, distance));
 		}
 
 		// The ray, from o relative to the box's centre, enters the box of half size h where it has

@@ -188,11 +188,14 @@ namespace UnityEngine
 			}
 		}
 
-		// Each collider is a box at its object's position; WheelColliders take no part. A pair that
-		// starts to overlap, with a rigidbody on either side, sends trigger or collision events.
+		// Each collider is a box at its object's position; WheelColliders take no part in events or rays.
+		internal static Collider[] Boxes() { return Objects.SelectMany(o => o.components.OfType<Collider>()).Where(c => c && !(c is WheelCollider)).ToArray(); }
+
+		// A pair of boxes that starts to overlap, with a rigidbody on either side, sends trigger or
+		// collision events.
 		static void PhysicsEvents()
 		{
-			Collider[] all = Objects.SelectMany(o => o.components.OfType<Collider>()).Where(c => c && !(c is WheelCollider)).ToArray();
+			Collider[] all = Boxes();
 			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
 			for (int i = 0; i < all.Length; i++)
 				for (int j = i + 1; j < all.Length; j++)
