@@ -76,8 +76,8 @@ namespace UnityEngine
 	public static class Physics
 	{
 		// True when the ray enters, within distance, the box of a solid collider (not a trigger, not a
-		// WheelCollider) whose object's layer is in the mask; a box that holds the ray's start is not
-		// hit, as in Unity.
+		// WheelCollider) whose object's layer is in the mask; a box that holds the ray's start, on its
+		// face too, is not hit, as in Unity: the ray must enter the box after its start.
 		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask)
 		{
 			Vector3 d = direction.normalized;
@@ -93,7 +93,7 @@ namespace UnityEngine
 			Slab(o.x, d.x, h.x, ref near, ref far);
 			Slab(o.y, d.y, h.y, ref near, ref far);
 			Slab(o.z, d.z, h.z, ref near, ref far);
-			return near >= 0 && near <= distance && near <= far;
+			return near > 0 && near <= distance && near <= far;
 		}
 
 		static void Slab(float o, float d, float h, ref float near, ref float far)
