@@ -34,6 +34,8 @@ public class ChaseCamera : MonoBehaviour
     public float lockCameraTimeout = 0.2f;
     
     private float heightVelocity = 0.0f;
+    // the damped height, kept from frame to frame
+    private float currentHeight = 0.0f;
     private float angleVelocity = 0.0f;
     private bool snap = false;
     
@@ -75,12 +77,12 @@ public class ChaseCamera : MonoBehaviour
 	
 	public virtual float AngleDistance(float a, float b)
 	{
-		// Both angles are wrapped into [0, 360) before subtracting. No shorter-way-round wrap is
-		// applied, so 359 and 1 give 358.
+		// Both angles are wrapped into [0, 360) before subtracting, and the shorter way round is
+		// taken, so 359 and 1 give 2.
 		a = Mathf.Repeat(a, 360);
 		b = Mathf.Repeat(b, 360);
 		
-		return Mathf.Abs(b - a);
+		return Mathf.Min(Mathf.Abs(b - a), 360 - Mathf.Abs(b - a));
 	}
 	
 	public virtual void Apply (Transform dummyTarget, Vector3 dummyCenter)
@@ -133,6 +135,9 @@ public class ChaseCamera : MonoBehaviour
 		bool didntHitYet = false;
 		// -261 equals ~260, and 260 is 4 + 256, which are the bits for layers 2 and 8.
 		int layerCheck = -261; // every layer but 2 (Ignore Raycast) and 8
+		// Under a roof within distance straight above the target every raised ray still hits it,
+		// so no clear height is searched for there.
+		didntHitYet = Physics.Raycast(cameraTarget.position, Vector3.up, distance, layerCheck);
 
 		Vector3 desiredTarget = new Vector3(cameraTransform.position.x, targetHeight, cameraTransform.position.z);
 		Vector3 dir;
@@ -155,9 +160,8 @@ public class ChaseCamera : MonoBehaviour
 		}
 		
         // Damp camera height
-		float currentHeight = cameraTransform.position.y;
 		targetHeight = desiredTarget.y;
-		// Eases from the current height toward the clear height found above.
+		// Eases from last frame's damped height toward the clear height found above.
 		currentHeight = Mathf.SmoothDamp (currentHeight, targetHeight, ref heightVelocity, heightSmoothLag);
 		
 

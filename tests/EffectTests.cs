@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -49,6 +50,9 @@ public class EffectTests : Game
 		float clear = Host.Find("Main Camera").transform.position.y;
 		Run("move a_player_Bike/Bike 30 0 53", "wait 3");
 		Assert.True(Host.Find("Main Camera").transform.position.y > clear + 10);
+		// Under a roof within the camera distance no raised ray clears it; the frame still ends.
+		Run("set Rock Collider size 100,2,100", "move Rock 30 10 53");
+		Assert.True(Task.Run(() => Run("frames 1")).Wait(5000));
 	}
 
 	[Fact]
