@@ -253,7 +253,7 @@ public static class Scenes
 		GameObject flash = Engine.Prefab(Obj("FLASH"));
 		FLASH pulse = Add<FLASH>(flash);
 		pulse.maxSize = 2;
-		pulse.speed = 30;
+		pulse.speed = 10;
 		CameraFlashes flashes = Add<CameraFlashes>(crowd);
 		flashes.flashPrefab = pulse;
 

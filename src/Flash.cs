@@ -28,13 +28,13 @@ public class FLASH : MonoBehaviour
 			transform.localScale = Vector3.one * scale;
 			if(dir > 0)
 			{
-				scale = Mathf.Lerp (scale, maxSize, (Time.deltaTime * speed));
+				scale = Mathf.MoveTowards (scale, maxSize, (Time.deltaTime * speed));
 				if (scale >= maxSize)
 					dir = -1;
 			}
 			else
 			{
-				scale = Mathf.Lerp(scale, 0, (Time.deltaTime * speed));
+				scale = Mathf.MoveTowards(scale, 0, (Time.deltaTime * speed));
 				if (scale <= 0)
 					flash = false;
 			}

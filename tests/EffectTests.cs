@@ -87,7 +87,9 @@ public class EffectTests : Game
 			biggest = Mathf.Max(biggest, last = flash.localScale.x);
 			Run("frames 1");
 		}
-		Assert.True(biggest > 1.9f && last < 0.01f);
+		// The last size shown is one step, speed 10 × 0.02 s, before the pulse vanishes.
+		Assert.True(biggest > 1.9f);
+		Near(0.2f, last);
 		Assert.True(flash == null);
 
 		Rigidbody bike = Get<Rigidbody>("a_player_Bike/Bike");
