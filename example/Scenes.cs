@@ -171,6 +171,7 @@ public static class Scenes
 		GameObject managerGo = Obj("RaceManager");
 		Add<GUIScale>(managerGo);
 		RaceManager manager = Add<RaceManager>(managerGo);
+		manager.numLaps = 1; // the example's tracks run from the start to the finish once
 		manager.playerBike = PlayerBike();
 		Transform bike = manager.playerBike.Find("Bike");
 

@@ -533,7 +533,7 @@ public class RaceManager : MonoBehaviour
         if (racer == playerRacer && !tmpRiderCrash)
             return;
         
-        if (racer.targetCheckpoint == numCheckpoints - 1)
+        if (racer.targetCheckpoint == numCheckpoints - 1 && racer.currentLap == numLaps - 1)
         {
             racer.finishPosition = racer.position;
             maxspeed bikeScript = racer.gameObject.GetComponentInChildren<maxspeed>();
@@ -548,9 +548,11 @@ public class RaceManager : MonoBehaviour
                 for (int i = 0; i < numAiCars; ++i)
                     if (aiRacers[i].finishPosition == -1)
                         aiRacers[i].finishPosition = aiRacers[i].position;
-                FinishRace();
             }
         }
+        // The last checkpoint ends a lap; CompleteLap finishes the player's race after the last lap.
+        if (racer.targetCheckpoint == numCheckpoints - 1)
+            CompleteLap(racer);
         
         racer.lastCheckpoint = racer.targetCheckpoint;
         racer.targetCheckpoint = (racer.targetCheckpoint + 1) % numCheckpoints;

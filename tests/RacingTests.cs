@@ -51,6 +51,15 @@ public class RacingTests : Game
 		Run("click LevelSelectTextureUp");
 		Assert.Equal("LevelSelect", Scene);
 
+		// In a race of two laps the last checkpoint ends the first lap only.
+		Start("Level1", 2);
+		Run("set RaceManager RaceManager numLaps 2", "wait 5.2");
+		Ride(100, 200, 300);
+		Assert.Equal(1, Get<RaceParticipant>("a_player_Bike/Bike").currentLap);
+		Assert.Equal("Racing", State);
+		Ride(100, 200, 300);
+		Assert.Equal("PostRace", State);
+
 		Leads("Level1", "LevelSelect", "key escape", "frames 1");
 	}
 
