@@ -29,7 +29,7 @@ public class Slideshow : MonoBehaviour
         else
         {
             changeTime = Time.time + imageTime;
-            fadeTime = (changeTime - 2.0f) / fadeSpeed;
+            fadeTime = changeTime - 2.0f / fadeSpeed;
             alpha = 0;
             index++;
         }
@@ -38,7 +38,7 @@ public class Slideshow : MonoBehaviour
     public void FinishImage()
     {
         fadeTime = Time.time;
-        changeTime = (fadeTime + 1.0f) / fadeSpeed;
+        changeTime = fadeTime + 1.0f / fadeSpeed;
     }
 
     public void Update()

@@ -21,6 +21,15 @@ public class ScreenTests : Game
 		Assert.True(Drawn("images2"));
 		Run("wait 3.5");
 		Assert.Equal("menuScene", Scene);
+
+		// At fade speed 2 the next image shows until its last second, and a skip ends it 0.5 s on.
+		Start(null);
+		Run("set Slideshow Slideshow fadeSpeed 2", "wait 4");
+		Assert.True(Control("images1").alpha > 0.5f);
+		Run("key space", "frames 1", "release space", "wait 0.3");
+		Assert.True(Drawn("images1"));
+		Run("wait 0.3");
+		Assert.True(Drawn("images2"));
 	}
 
 	[Fact]
