@@ -28,7 +28,7 @@ public class SmoothFollow : MonoBehaviour
 		if (!target) return;
 		
 		// Calculate the current rotation angles
-		float wantedRotationAngle = transform.eulerAngles.y;
+		float wantedRotationAngle = target.eulerAngles.y;
 		float wantedHeight = target.position.y + height;
 		float currentRotationAngle = transform.eulerAngles.y;
 		float currentHeight = transform.position.y;

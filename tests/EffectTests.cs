@@ -40,6 +40,9 @@ public class EffectTests : Game
 		Transform follow = Host.Find("Main Camera").transform;
 		Assert.Equal(new Vector3(0, 5, 90), follow.position);
 		Assert.True(Faces(follow, new Vector3(0, 0, 100)));
+		// The camera swings round behind a truck that turns.
+		Run("set Truck Transform rotation 0,90,0", "wait 3");
+		Assert.True((follow.position - new Vector3(-10, 5, 100)).magnitude < 0.1f);
 	}
 
 	[Fact]
