@@ -398,7 +398,7 @@ public class RaceManager : MonoBehaviour
     
     public bool IsRacerAhead(RaceParticipant check, RaceParticipant other)
     {
-        return other.finishPosition <= 0 ? check.transform.position.z > other.transform.position.z : false;
+        return other.finishPosition <= 0 ? check.finishPosition > 0 || check.transform.position.z > other.transform.position.z : false;
     }
 
     public void PreRaceUpdate()

@@ -24,6 +24,12 @@ public class RuleTests : Game
 		ai[2].finishPosition = 1;
 		manager.DetermineRanks();
 		Assert.Equal(new[] { 3, 2, 4, 1 }, new[] { player.position, ai[0].position, ai[1].position, ai[2].position });
+		// So is one that comes before an unfinished racer in the list.
+		ai[2].finishPosition = -1;
+		ai[1].finishPosition = 1;
+		ai[1].transform.position = new Vector3(0, 0, 5);
+		manager.DetermineRanks();
+		Assert.Equal(new[] { 3, 2, 1, 4 }, new[] { player.position, ai[0].position, ai[1].position, ai[2].position });
 
 		Assert.Equal("1:01.24", manager.FormatTime(61.237f));
 		Assert.Equal("0:09.05", manager.FormatTime(9.05f));
