@@ -62,14 +62,14 @@ public class Player_TRUCK_Script_01 : MonoBehaviour
 	virtual public void Update ()
 	{
 		//apply physics to the wheel revving
-		EngineRPM = (RearRightWheel.rpm + RearLeftWheel.rpm + FrontLeftWheel.rpm + FrontRightWheel.rpm)/1 * GearRatio[CurrentGear];
+		EngineRPM = (RearRightWheel.rpm + RearLeftWheel.rpm + FrontLeftWheel.rpm + FrontRightWheel.rpm)/4 * GearRatio[CurrentGear];
 			
 		ShiftGears();
 		
 		//set our engine pitch based on our ability to fire the wheels
 		audio.pitch = Mathf.Abs(EngineRPM/MaxEngineRPM) + 1e-16f;
 		if(audio.pitch > 100)
-			audio.pitch = -10;
+			audio.pitch = 100;
 		
 		//input["throttle"] and input["turn"] are used to store raw data so we can unify the touch buttons and joystick input control modes
 		float inputThrottle = 0;

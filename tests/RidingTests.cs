@@ -166,7 +166,10 @@ public class RidingTests : Game
 		Run("touch 700 225", "frames 2");
 		WheelCollider[] wheels = Host.Find("Truck").GetComponentsInChildren<WheelCollider>();
 		Assert.All(wheels, w => Near(FirstGearTorque * 0.5f, w.motorTorque));
-		Run("untouch", "set Truck/FrontLeftWheel WheelCollider rpm 400", "frames 1");
+		// The engine turns at the four wheels' mean rpm.
+		foreach (WheelCollider w in wheels)
+			w.rpm = 400;
+		Run("untouch", "frames 1");
 		Near(400 * 4.2f / 3000, Get<AudioSource>("Truck").pitch);
 		foreach (WheelCollider w in wheels)
 			w.rpm = 1000;
