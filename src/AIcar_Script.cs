@@ -68,13 +68,13 @@ public class AIcar_Script : MonoBehaviour
 		//if we're airborne, then count up our airborne timer
 		if(airborne)
 		{
-			if(FrontRightWheel.isGrounded || FrontRightWheel.isGrounded)
+			if(FrontLeftWheel.isGrounded || FrontRightWheel.isGrounded)
 				airborne = false;
 			airborneTime += Time.fixedDeltaTime;
 		}
 		
 		//if we're not flagged airborne but off the ground, then we've become airborne, so reset clock and airborne flag and store rotation
-		if(!airborne && !FrontRightWheel.isGrounded && !FrontRightWheel.isGrounded)
+		if(!airborne && !FrontLeftWheel.isGrounded && !FrontRightWheel.isGrounded)
 		{
 			airborneTime = 0;
 			airborne = true;

@@ -27,7 +27,7 @@ public class Credits : MonoBehaviour {
 		{
 			// Drawn before GUI.matrix is set, so this rectangle is in real screen pixels, starting
 			// 100 pixels down.
-			GUI.DrawTexture(new Rect(0, 100, Screen.width, Screen.height-50), BackgroundTexture, ScaleMode.StretchToFill);
+			GUI.DrawTexture(new Rect(0, 100, Screen.width, Screen.height-100), BackgroundTexture, ScaleMode.StretchToFill);
 		}
 
 		GUI.skin = customSkin;

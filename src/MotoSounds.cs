@@ -149,7 +149,7 @@ public class MotoSounds : MonoBehaviour
 			if(engineState != EngineState.Decelerate && engineState != EngineState.Idle)
 				engineState = EngineState.Decelerate;
 			//else if we're just decelerating, then we're idle
-			else if(engineState != EngineState.Decelerate)
+			else if(engineState == EngineState.Decelerate)
 				engineState = EngineState.Idle;
 		}
 	}

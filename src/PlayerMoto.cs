@@ -189,7 +189,7 @@ public class PlayerMoto : MonoBehaviour
 				
 		// Give the rear wheel some more throttle depending on how much we are turning...
 		if (RearWheel.isGrounded && turnValue > 0)
-			throttleValue *= throttleBonusMultiplier * turnValue;
+			throttleValue *= 1 + (throttleBonusMultiplier - 1) * turnValue;
 
 		// Move!
 		if(throttleValue >= 0)

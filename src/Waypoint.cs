@@ -101,7 +101,7 @@ public class Waypoint : MonoBehaviour
         // because expireTime only falls in Update.
         while (nextIndex == 0)
         {
-            nextIndex = Mathf.FloorToInt(Random.value * next.Length);
+            nextIndex = Random.Range(0, next.Length);
             if ((next[nextIndex] == lastNext) && (expireTime > 0))
             {
                 nextIndex = 0;

@@ -150,7 +150,7 @@ public class RidingTests : Game
 		Animation rider = Get<Animation>("AI1/Rider");
 		Assert.Equal("idle", rider.playingClip);
 		ai.transform.rotation = Quaternion.Euler(330, 0, 0);
-		Run("set AI1/FrontRightWheel WheelCollider isGrounded false", "frames 1");
+		Run("set AI1/FrontLeftWheel WheelCollider isGrounded false", "set AI1/FrontRightWheel WheelCollider isGrounded false", "frames 1");
 		Assert.Equal("BACK", rider.playingClip);
 		Run("wait 1");
 		Assert.True(Vector3.Dot(ai.transform.up, Vector3.up) > 0.999f);
