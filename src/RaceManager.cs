@@ -125,10 +125,10 @@ public class RaceManager : MonoBehaviour
 
     public void Awake()
     {
-        totalTimeKey = "BestTime" + Application.loadedLevelName.ToString();
+        totalTimeKey = "BestTime" + Application.loadedLevelName;
         
         allWaypoints = waypoints.GetComponentsInChildren<Waypoint>();
-        bestRankKey = "BestRank" + Application.loadedLevelName.ToString();
+        bestRankKey = "BestRank" + Application.loadedLevelName;
     }
 
     public void Start()
@@ -398,17 +398,17 @@ public class RaceManager : MonoBehaviour
     
     public bool IsRacerAhead(RaceParticipant check, RaceParticipant other)
     {
-        return other.finishPosition <= 0 ? check.finishPosition > 0 || check.transform.position.z > other.transform.position.z : false;
+        return other.finishPosition <= 0 && (check.finishPosition > 0 || check.transform.position.z > other.transform.position.z);
     }
 
     public void PreRaceUpdate()
     {
-        float tmpCDown = raceCountdown;
+        float previousCountdown = raceCountdown;
         raceCountdown -= Time.deltaTime;
-        int int1 = Mathf.FloorToInt(tmpCDown);
-        if (int1 != Mathf.FloorToInt(raceCountdown))
-            if (int1 > 0)
-                DoFloaty(int1.ToString(), playerRacer.transform.position);
+        int previousSecond = Mathf.FloorToInt(previousCountdown);
+        if (previousSecond != Mathf.FloorToInt(raceCountdown))
+            if (previousSecond > 0)
+                DoFloaty(previousSecond.ToString(), playerRacer.transform.position);
             else
             {
                 DoFloaty("RACE!", playerRacer.transform.position);
