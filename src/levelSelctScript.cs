@@ -48,7 +48,7 @@ public class levelSelctScript : MonoBehaviour {
 	public void Start ()
 	{
 		guiScale = gameObject.GetComponentInChildren(typeof(GUIScale)) as GUIScale;
-		ghostMode = PlayerPrefs.GetInt("RaceMode") == 1;
+		ghostMode = PlayerPrefs.GetInt("RaceMode") == (int)RaceMode.TimeTrial;
 		
 		for ( int i = 0 ; i < 12 ; i ++ )
 		{
