@@ -18,8 +18,8 @@ public class CameraFlashes : MonoBehaviour
 	
 	public virtual void Start () 
 	{
-		MeshFilter tempMeshFilteria = gameObject.GetComponent(typeof(MeshFilter)) as MeshFilter;
-		planeMesh = tempMeshFilteria.mesh;
+		MeshFilter meshFilter = gameObject.GetComponent(typeof(MeshFilter)) as MeshFilter;
+		planeMesh = meshFilter.mesh;
 		if (planeMesh == null)
 			Debug.LogError("Could not find plane mesh!");
 	}

@@ -63,10 +63,9 @@ public class Slideshow : MonoBehaviour
     
     public void OnGUI()
     {
-        float tAlpha = alpha;
-        Color tGUIAlpha = GUI.color;
-        tGUIAlpha.a = tAlpha;
-        GUI.color = tGUIAlpha;
+        Color guiColor = GUI.color;
+        guiColor.a = alpha;
+        GUI.color = guiColor;
         
         // do the drawing
         GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), images[index], ScaleMode.StretchToFill);

@@ -52,9 +52,7 @@ public class e : MonoBehaviour
         
         GUI.Box(controlBox, "");
         
-        string tempString = null;
-        
-        tempString = "Current Control Mode: " + (joystickMode ? "Analog Joysticks" : "Digital Buttons");
+        string tempString = "Current Control Mode: " + (joystickMode ? "Analog Joysticks" : "Digital Buttons");
         
         GUI.Label(new Rect(controlBox.x + 10, controlBox.y + 10, controlBox.width - 20, 30), tempString);
          
