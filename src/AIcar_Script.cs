@@ -37,9 +37,9 @@ public class AIcar_Script : MonoBehaviour
 	//controls what happens at game start
 	virtual public void Start (){
 		//lower the bikes center of mass so it doesn't roll over
-		int gravityStrength = -1;
+		int centerOfMassHeight = -1;
 		Vector3 centerOfMass = rigidbody.centerOfMass;
-		centerOfMass.y = gravityStrength;
+		centerOfMass.y = centerOfMassHeight;
 		rigidbody.centerOfMass = centerOfMass;
 		
 		//caching speedscript for easy access

@@ -87,11 +87,11 @@ public class PlayerMoto : MonoBehaviour
 	public virtual void Start () 
 	{	
 		// Lower the center mass so the truck does not flip around
-		Vector3 tempVec;
+		Vector3 centerOfMass;
 		// Local y of the centre of mass is set to zero, at the object's origin height.
-		tempVec = rigidbody.centerOfMass;
-		tempVec.y = 0;
-		rigidbody.centerOfMass = tempVec;
+		centerOfMass = rigidbody.centerOfMass;
+		centerOfMass.y = 0;
+		rigidbody.centerOfMass = centerOfMass;
 		
 		// This is static, so with several bikes the last one to run Start sets it.
 		startPos = transform.position;
@@ -113,8 +113,8 @@ public class PlayerMoto : MonoBehaviour
 		
 		throttleValue = 0;
 		turnValue = 0;
-		float throttleVal = 0.0f;
-		float turnVal = 0.0f;
+		float touchThrottle = 0.0f;
+		float touchTurn = 0.0f;
 		
 		// Reset Button Status'
 		buttonGasTexture.texture = buttonUpGasTexture;
@@ -133,31 +133,31 @@ public class PlayerMoto : MonoBehaviour
 				if (buttonLeftTexture.pixelInset.Contains(touch.position))
 				{
 					buttonLeftTexture.texture = buttonDownLeftTexture;
-					turnVal -= 1;
+					touchTurn -= 1;
 				}
 				
 				if (buttonRightTexture.pixelInset.Contains(touch.position))
 				{
 					buttonRightTexture.texture = buttonDownRightTexture;
-					turnVal += 1;
+					touchTurn += 1;
 				}
 				
 				if (buttonGasTexture.pixelInset.Contains(touch.position))
 				{
 					buttonGasTexture.texture = buttonDownGasTexture;
-					throttleVal += 1;
+					touchThrottle += 1;
 				}
 				
 				if (buttonBrakeTexture.pixelInset.Contains(touch.position))
 				{
 					buttonBrakeTexture.texture = buttonDownBrakeTexture;
-					throttleVal -= 1;
+					touchThrottle -= 1;
 				}
 			} // Touch Input Started or Stationary...
 		} // for testing each touch...
 		
-		throttleValue = throttleVal;
-		turnValue = turnVal;
+		throttleValue = touchThrottle;
+		turnValue = touchTurn;
 		
 		// Get keyboard input
 		// All of this is done so control can be seemless with button tapping or

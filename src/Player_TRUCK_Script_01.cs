@@ -44,12 +44,12 @@ public class Player_TRUCK_Script_01 : MonoBehaviour
 
 	virtual public void Start ()
 	{
-		float gravityStrength = -3.15f;
+		float centerOfMassHeight = -3.15f;
 		
 		//lower the bikes center of mass so it doesn't roll over -
 		//but only lower it slightly
 		Vector3 centerOfMass = rigidbody.centerOfMass;
-		centerOfMass.y = gravityStrength;
+		centerOfMass.y = centerOfMassHeight;
 		rigidbody.centerOfMass = centerOfMass;
 		
 		//See if we've stored a sensitivity, if so initalize to this

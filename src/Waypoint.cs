@@ -68,14 +68,14 @@ public class Waypoint : MonoBehaviour
         float r2 = Random.value;
         float r3 = (r1 + r2);
 
-        float radius;
+        float pointRadius;
         // Folding the sum of two uniform values gives a radius density proportional to the radius,
         // which spreads points evenly over the disc's area.
-        if (r3 <= 1) radius = r3 * destinationRadius; else radius = (2 - r3) * destinationRadius; //gives a 2d(circular) gaussian radius
+        if (r3 <= 1) pointRadius = r3 * destinationRadius; else pointRadius = (2 - r3) * destinationRadius; //gives a 2d(circular) gaussian radius
 
-        float n = Random.value * 2 * Mathf.PI;//random angle
-        float x = radius * Mathf.Cos(n);
-        float y = radius * Mathf.Sin(n);
+        float angle = Random.value * 2 * Mathf.PI;//random angle
+        float x = pointRadius * Mathf.Cos(angle);
+        float y = pointRadius * Mathf.Sin(angle);
         Vector3 destination = transform.position;
         destination.x += x;
         // The circle lies in the XZ plane, and the height stays the waypoint's own.
