@@ -118,13 +118,13 @@ public class ChaseCamera : MonoBehaviour
         else	
 			currentAngle = Mathf.SmoothDampAngle (currentAngle, targetAngle, ref angleVelocity, angularSmoothLag, angularMaxSpeed);
 		
-		Quaternion dist = Quaternion.Euler (0, currentAngle, 0);
+		Quaternion yawRotation = Quaternion.Euler (0, currentAngle, 0);
         
         // Position
         cameraTransform.position = cameraTarget.position;
 
 		// Places the camera distance units behind the target along the damped yaw.
-		cameraTransform.position += dist * Vector3.back * distance;
+		cameraTransform.position += yawRotation * Vector3.back * distance;
 		
 		targetHeight = cameraTarget.position.y + height;
 		
@@ -132,25 +132,25 @@ public class ChaseCamera : MonoBehaviour
 		// this logic generates the desired camera height, based on the positions of our target
 		// and the next point above us, using a very simple shape cast we extend the length of our
 		// trace based on the height we are off target
-		bool didntHitYet = false;
+		bool stopRaising = false;
 		// -261 equals ~260, and 260 is 4 + 256, which are the bits for layers 2 and 8.
 		int layerCheck = -261; // every layer but 2 (Ignore Raycast) and 8
 		// Under a roof within distance straight above the target every raised ray still hits it,
 		// so no clear height is searched for there.
-		didntHitYet = Physics.Raycast(cameraTarget.position, Vector3.up, distance, layerCheck);
+		stopRaising = Physics.Raycast(cameraTarget.position, Vector3.up, distance, layerCheck);
 
 		Vector3 desiredTarget = new Vector3(cameraTransform.position.x, targetHeight, cameraTransform.position.z);
 		Vector3 dir;
 		
 		// Raises the aim point 1 unit at a time and repeats until a ray of length distance from
 		// the target toward it hits nothing.
-		while (!didntHitYet)
+		while (!stopRaising)
 		{
 			dir = (desiredTarget - cameraTarget.position).normalized;
 			
 			if (!Physics.Raycast(cameraTarget.position, dir, distance, layerCheck))
 			{
-				didntHitYet = true;
+				stopRaising = true;
 				Vector3 hitFreePos = cameraTransform.position;
 				hitFreePos.y = desiredTarget.y;
 				cameraTransform.position = hitFreePos;

@@ -536,12 +536,12 @@ public class RaceManager : MonoBehaviour
         if (racer.targetCheckpoint == numCheckpoints - 1 && racer.currentLap == numLaps - 1)
         {
             racer.finishPosition = racer.position;
-            maxspeed bikeScript = racer.gameObject.GetComponentInChildren<maxspeed>();
-            if (bikeScript)
+            maxspeed speedScript = racer.gameObject.GetComponentInChildren<maxspeed>();
+            if (speedScript)
             {
-                bikeScript.decelerate = true;
-                bikeScript.decelerationRate = 5.0f;
-                bikeScript.SetMaxVelocity(0);
+                speedScript.decelerate = true;
+                speedScript.decelerationRate = 5.0f;
+                speedScript.SetMaxVelocity(0);
             }
             if (racer == playerRacer)
             {

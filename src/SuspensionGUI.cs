@@ -89,33 +89,33 @@ public class SuspensionGUI : MonoBehaviour {
         GUI.matrix = guiScale.GetGUIMatrix();
         GUI.depth = 0;
 		GUI.skin = customSkin;
-		Rect position = new Rect(guiRect.x+10, guiRect.y+20, guiRect.width-20, 20);
+		Rect rowRect = new Rect(guiRect.x+10, guiRect.y+20, guiRect.width-20, 20);
 	
 		GUI.Box(guiRect, "Suspension");
-		GUI.Label(position, "Distance");
-		position.y += 30;
-		distance = GUI.HorizontalSlider(position, distance, distanceMin, distanceMax);
-		position.y += 30;
+		GUI.Label(rowRect, "Distance");
+		rowRect.y += 30;
+		distance = GUI.HorizontalSlider(rowRect, distance, distanceMin, distanceMax);
+		rowRect.y += 30;
 		// Shows the slider as a percentage of its range. With 50 to 150, a distance of 75 shows
 		// 25. The "#" format prints nothing for 0, so at the minimum only ": " appears.
-		GUI.Label(position, ": " + (((distance - distanceMin)/(distanceMax-distanceMin))*100).ToString("#"));
-		position.y += 60;
-		GUI.Label(position, "Spring");
-		position.y += 30;
-		spring = GUI.HorizontalSlider(position, spring, springMin, springMax);
-		position.y += 30;
-		GUI.Label(position, ": " + (((spring - springMin)/(springMax-springMin))*100).ToString("#"));
-		position.y += 60;
-		GUI.Label(position, "Dampening");
-		position.y += 30;
-		dampening = GUI.HorizontalSlider(position, dampening, dampeningMin, dampeningMax);
-		position.y += 30;
-		GUI.Label(position, ": " + (((dampening - dampeningMin)/(dampeningMax-dampeningMin))*100).ToString("#"));
-		position.y += 75;
+		GUI.Label(rowRect, ": " + (((distance - distanceMin)/(distanceMax-distanceMin))*100).ToString("#"));
+		rowRect.y += 60;
+		GUI.Label(rowRect, "Spring");
+		rowRect.y += 30;
+		spring = GUI.HorizontalSlider(rowRect, spring, springMin, springMax);
+		rowRect.y += 30;
+		GUI.Label(rowRect, ": " + (((spring - springMin)/(springMax-springMin))*100).ToString("#"));
+		rowRect.y += 60;
+		GUI.Label(rowRect, "Dampening");
+		rowRect.y += 30;
+		dampening = GUI.HorizontalSlider(rowRect, dampening, dampeningMin, dampeningMax);
+		rowRect.y += 30;
+		GUI.Label(rowRect, ": " + (((dampening - dampeningMin)/(dampeningMax-dampeningMin))*100).ToString("#"));
+		rowRect.y += 75;
 
 		// GUI.Button is true only on the click frame, so the down texture shows for that one
 		// frame.
-		if(GUI.Button(position, RestoreTexture))
+		if(GUI.Button(rowRect, RestoreTexture))
         {
 			RestoreTexture = RestoreTextureDown;
 			RestoreToDefaults();
